@@ -15,5 +15,8 @@ check add "$(edit 0 Ann Insert > /dev/null; edit 0 Bob Insert)" "1,Ann,Ann@hr,55
 check edit "$(edit 1 Cy Update)" "$cy;2,Bob,Bob@hr,555,Bob St"
 check delete "$(call DeleteEmployeeData '{"employeeId":"2"}')" "$cy"
 check "delete missing" "$(call DeleteEmployeeData '{"employeeId":"9"}')" "$cy"
+check page "$(chromium --headless --no-sandbox --disable-gpu --no-first-run --disable-background-networking \
+    --disable-component-update --disable-sync --user-data-dir="$(mktemp -d)" --virtual-time-budget=10000 \
+    --dump-dom http://127.0.0.1:8080/ 2> /dev/null | grep -o '<td>Cy</td>')" "<td>Cy</td>"
 echo "$passed passed, $failed failed"
 [ $failed = 0 ]
