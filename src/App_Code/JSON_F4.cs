@@ -97,12 +97,12 @@ public class hr_webservice : System.Web.Services.WebService
             cmd.Connection = cn;
             cmd.CommandText = "sp_sample_info";
             cmd.CommandType = CommandType.StoredProcedure;
-            cmd.Parameters.Add("@id", (object)employeeId);
-            cmd.Parameters.Add("@Name", (object)editedName);
-            cmd.Parameters.Add("@Email", (object)editedEmail);
-            cmd.Parameters.Add("@Phone", (object)editedPhone);
-            cmd.Parameters.Add("@Address", (object)editedAddress);
-            cmd.Parameters.Add("@Action", (object)action_mode);
+            cmd.Parameters.Add("@id", employeeId);
+            cmd.Parameters.Add("@Name", editedName);
+            cmd.Parameters.Add("@Email", editedEmail);
+            cmd.Parameters.Add("@Phone", editedPhone);
+            cmd.Parameters.Add("@Address", editedAddress);
+            cmd.Parameters.Add("@Action", action_mode);
             cn.Open();
             i = cmd.ExecuteNonQuery();
             cn.Close();
