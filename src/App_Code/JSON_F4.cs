@@ -43,8 +43,6 @@ public class hr_webservice : System.Web.Services.WebService
             cmd = null;
         }
 
-        int i = dt.Rows.Count;
-
         foreach (DataRow dtrow in dt.Rows)
         {
             Employee emp = new Employee();
@@ -65,7 +63,6 @@ public class hr_webservice : System.Web.Services.WebService
         string ConnString =
       WebConfigurationManager.ConnectionStrings["TESTDB"].ConnectionString;
 
-        int i = 0;
         using (SqlConnection cn = new SqlConnection(ConnString))
         {
 
@@ -76,7 +73,7 @@ public class hr_webservice : System.Web.Services.WebService
             cmd.CommandType = CommandType.Text;
             cmd.Parameters.AddWithValue("@id", (object)employeeId ?? DBNull.Value);
             cn.Open();
-            i = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
             cn.Close();
             cmd = null;
         }
@@ -90,7 +87,6 @@ public class hr_webservice : System.Web.Services.WebService
         string ConnString =
       WebConfigurationManager.ConnectionStrings["TESTDB"].ConnectionString;
 
-        int i = 0;
         using (SqlConnection cn = new SqlConnection(ConnString))
         {
             SqlCommand cmd = new SqlCommand();
@@ -104,7 +100,7 @@ public class hr_webservice : System.Web.Services.WebService
             cmd.Parameters.Add("@Address", editedAddress);
             cmd.Parameters.Add("@Action", action_mode);
             cn.Open();
-            i = cmd.ExecuteNonQuery();
+            cmd.ExecuteNonQuery();
             cn.Close();
             cmd = null;
         }
