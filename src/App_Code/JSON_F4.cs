@@ -31,7 +31,7 @@ public class hr_webservice : System.Web.Services.WebService
 
         using (SqlConnection cn = new SqlConnection(ConnString))
         {
-            string query = string.Format("Select * from [SampleInfoTable]");
+            string query = "Select * from [SampleInfoTable]";
             SqlCommand cmd = new SqlCommand();
             cmd.Connection = cn;
             cmd.CommandText = query;
